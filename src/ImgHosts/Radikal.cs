@@ -1,0 +1,16 @@
+using System.Text.RegularExpressions;
+
+namespace ObsaVik.ImgHosts
+{
+    /// <summary>
+    /// Turns a page link from this image host into a direct image link.
+    /// </summary>
+    public static class Radikal
+    {
+        public static string GetFullImage(string url)
+        {
+            string str = Regex.Replace(url, "http://radikal.ru/F/(.*?).html", "$1", RegexOptions.Singleline);
+            return "http://" + str;
+        }
+    }
+}
