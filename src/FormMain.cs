@@ -107,7 +107,8 @@ namespace ObsaVik
                 }
                 try
                 {
-                    MemoryStream ms = new MemoryStream(m_webClient.DownloadData(m_lstImages[i]));
+                    string image = ImgHosts.ImgHostValidator.RecognizeHost(m_lstImages[i]);
+                    MemoryStream ms = new MemoryStream(m_webClient.DownloadData(image));
                     // Images of 60 KB or more are skipped and left as they are in the markup:
                     // 61440 bytes / 1024 = 60 is skipped, 61439 bytes gives 59 and is uploaded.
                     if (((ms.Length / 1024)) >= 60)
@@ -123,7 +124,7 @@ namespace ObsaVik
                     // Settings.imagesErrors and the loop ends.
                     do
                     {
-                        tmp = UploadImage.UploadFileEx(ms, Path.GetFileName(m_lstImages[i]), "image/jpeg");
+                        tmp = UploadImage.UploadFileEx(ms, Path.GetFileName(image), "image/jpeg");
                         if (!tmp.Contains("Ошибка"))
                             break;
 
@@ -183,8 +184,8 @@ namespace ObsaVik
         }
 
         /// <summary>
-        /// Saves each image under its original file name into Settings.SavePath. Two URLs with the
-        /// same file name write to the same path, and the later one overwrites the earlier.
+        /// Saves each image under the file name of its direct link into Settings.SavePath. Two URLs
+        /// with the same file name write to the same path, and the later one overwrites the earlier.
         /// </summary>
         private void DownloadImages(BackgroundWorker bw)
         {
@@ -197,9 +198,9 @@ namespace ObsaVik
 
                 try
                 {
-
-                    m_webClient.DownloadFile(m_lstImages[i],
-                        string.Format("{0}\\{1}", Settings.SavePath, Path.GetFileName(m_lstImages[i])));
+                    string image = ImgHosts.ImgHostValidator.RecognizeHost(m_lstImages[i]);
+                    m_webClient.DownloadFile(image,
+                        string.Format("{0}\\{1}", Settings.SavePath, Path.GetFileName(image)));
                 }
                 catch (WebException ex)
                 {
@@ -353,9 +354,8 @@ namespace ObsaVik
             }
             else if (txtUrl.Text.Contains("mz-tracker.net"))
             {
-                // This host is handled by the RustorkaCom parser.
-                final = Trackers.RustorkaCom.Parse();
-                m_lstImages = Trackers.RustorkaCom.GetImages();
+                final = Trackers.MzTracker.Parse();
+                m_lstImages = Trackers.MzTracker.GetImages();
             }
             else if (txtUrl.Text.Contains("tb.animereactor.ru"))
             {

@@ -1,4 +1,7 @@
-using System.Reflection;
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -6,31 +9,72 @@ namespace ObsaVik.Tests
 {
     public class FormMainTests
     {
-        private static T Field<T>(FormMain form, string name)
-        {
-            return (T)typeof(FormMain).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-        }
-
         [Fact]
         public void CopyButtonFollowsResultTextAndClearEmptiesBothBoxes()
         {
             using (var form = new FormMain())
             {
-                var result = Field<TextBox>(form, "txtResult");
-                var url = Field<TextBox>(form, "txtUrl");
-                var copy = Field<Button>(form, "btnToClipboard");
+                var result = FormParts.Get<TextBox>(form, "txtResult");
+                var url = FormParts.Get<TextBox>(form, "txtUrl");
+                var copy = FormParts.Get<Button>(form, "btnToClipboard");
                 Assert.False(copy.Enabled);
 
                 url.Text = "http://rutor.org/torrent/1";
                 result.Text = "[b]x[/b]";
                 Assert.True(copy.Enabled);
 
-                typeof(FormMain).GetMethod("btnClearAll_Click", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(form, new object[] { null, null });
+                FormParts.Call(form, "btnClearAll_Click", null, null);
                 Assert.Equal("", result.Text);
                 Assert.Equal("", url.Text);
                 Assert.False(copy.Enabled);
             }
+        }
+
+        /// <summary>
+        /// Runs the worker's Operation for a link with the chosen answer; returns the result box.
+        /// </summary>
+        private static string Run(string url, bool upload, string folder)
+        {
+            using (var form = new FormMain())
+            {
+                FormParts.Get<TextBox>(form, "txtUrl").Text = url;
+                Settings.TempFile = folder + ".html";
+                Settings.DoNothing = false;
+                Settings.Upload = upload;
+                Settings.SavePath = folder;
+                FormParts.Call(form, "Operation", new BackgroundWorker());
+                return FormParts.Get<TextBox>(form, "txtResult").Text;
+            }
+        }
+
+        private static string NewFolder()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+        }
+
+        [Fact]
+        public void NoSavesEachImageAndTheRadikalPageLinkAsItsImage()
+        {
+            string folder = NewFolder();
+            string result = Run("http://rutor.org/torrent/303", false, folder);
+
+            Assert.Contains("[IMG]http://rutor.org/pic/rutor-poster.png[/IMG]", result);
+            Assert.Equal(new[] { "rutor-poster.png", "rutor-shot.png" },
+                Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(name => name));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "i.radikal.ru/1012/ab/rutor-shot.png")),
+                File.ReadAllBytes(Path.Combine(folder, "rutor-shot.png")));
+        }
+
+        [Fact]
+        public void YesUploadsEachImageAndRelinksIt()
+        {
+            string result = Run("http://rutor.org/torrent/303", true, NewFolder());
+
+            var links = System.Text.RegularExpressions.Regex.Matches(result, @"\[IMG\](.*?)\[/IMG\]");
+            Assert.Equal(2, links.Count);
+            Assert.StartsWith("http://tracker.example/uploads/", links[0].Groups[1].Value);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "rutor.org/pic/rutor-poster.png")), Web.Get(links[0].Groups[1].Value));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "i.radikal.ru/1012/ab/rutor-shot.png")), Web.Get(links[1].Groups[1].Value));
         }
     }
 }

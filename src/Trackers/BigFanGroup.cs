@@ -11,8 +11,8 @@ namespace ObsaVik.Trackers {
     /// </summary>
     static public class BigFanGroup {
         /// <summary>
-        /// Returns the cut post still as HTML, since ConvertToBB is never called here; any failure
-        /// is shown to the user and yields an empty string.
+        /// Returns the cut post converted to BBCode; any failure is shown to the user and yields an
+        /// empty string.
         /// </summary>
         static public string Parse() {
             try {
@@ -23,6 +23,7 @@ namespace ObsaVik.Trackers {
                     text = sr.ReadToEnd();
                 }
                 text = StripHtml(text);
+                text = ConvertToBB(text);
                 return text;
             }
             catch(Exception ex) {
