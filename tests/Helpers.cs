@@ -45,6 +45,13 @@ namespace ObsaVik.Tests
             }
         }
 
+        /// <summary>
+        /// Does nothing but make sure that the stand-in runs.
+        /// </summary>
+        public static void Start()
+        {
+        }
+
         public static byte[] Get(string url)
         {
             return new WebClient().DownloadData(url);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace ObsaVik.Tests
@@ -110,6 +112,25 @@ namespace ObsaVik.Tests
                 new[] { "http://torrents.net.ua/pic/ua-poster.png", "http://torrents.net.ua/pic/ua-shot1.png", "http://torrents.net.ua/pic/ua-shot2.png" },
                 "[size=20]Пример релиза (2018)[/size]", "[b]Жанр:[/b]", "[color=green]Описание:[/color]",
                 "[spoiler=\"Скриншоты\"][IMG]http://torrents.net.ua/pic/ua-shot1.png[/IMG] [IMG]http://torrents.net.ua/pic/ua-shot2.png[/IMG][/spoiler]");
+        }
+
+        [Fact]
+        public void PageWithoutTheParsersMarkersMakesGetImagesThrow()
+        {
+            Settings.TempFile = Path.Combine(Web.Www, "rutor.org/torrent/303");
+            Assert.Throws<ArgumentOutOfRangeException>(() => Trackers.TorrentsRu.GetImages());
+        }
+
+        [Fact]
+        public void BracketEntitiesAreDecodedBeforeAmpersandAndAmpersandOnlyOnce()
+        {
+            Assert.Equal("(1) &gt;", Trackers.MzTracker.ConvertToBB("&amp;#91;1&amp;#93; &amp;gt;"));
+        }
+
+        [Fact]
+        public void FontSizeRuleDropsAnyTwoLetterUnit()
+        {
+            Assert.Equal("[size=12]x[/size]", Trackers.RustorkaCom.ConvertToBB("<span style=\"font-size: 12pt; line-height: normal;\">x</span>"));
         }
     }
 }
