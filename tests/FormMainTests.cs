@@ -35,6 +35,7 @@ namespace ObsaVik.Tests
         /// </summary>
         private static string Run(string url, bool upload, string folder)
         {
+            Web.Start();
             using (var form = new FormMain())
             {
                 FormParts.Get<TextBox>(form, "txtUrl").Text = url;
