@@ -47,7 +47,7 @@ namespace ObsaVik.Trackers
             strTextToReplace = rgx.Replace(strTextToReplace, "[url=$1]$2[/url]");
 
             rgx = new Regex("\\<a href=\"(.*?)\" .*?>(.*?)</a>");
-            strTextToReplace = rgx.Replace(strTextToReplace, "[url]$1$2[/url]");
+            strTextToReplace = rgx.Replace(strTextToReplace, "[url=$1]$2[/url]");
             strTextToReplace.Replace("[url]", "");
             strTextToReplace.Replace("[/url]", "");
 

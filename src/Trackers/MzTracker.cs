@@ -43,13 +43,9 @@ namespace ObsaVik.Trackers
             r = new Regex(@"<wbr>", RegexOptions.Singleline);
             strTextToReplace = r.Replace(strTextToReplace, "[br]");
             r = new Regex("\\<a href=\"(.*?)\" .*? title=\"(.*?)\">(.*?)</a>");
-            // Keeps only the title attribute as the link text; the href and visible text are
-            // dropped.
-            strTextToReplace = r.Replace(strTextToReplace, "[url]$2[/url]");
+            strTextToReplace = r.Replace(strTextToReplace, "[url=$1]$2[/url]");
             r = new Regex("\\<a href=\"(.*?)\" .*?>(.*?)</a>");
-            // Concatenates the address and the link text inside one [url] tag, so "x.org" with
-            // text "site" gives [url]x.orgsite[/url].
-            strTextToReplace = r.Replace(strTextToReplace, "[url]$1$2[/url]");
+            strTextToReplace = r.Replace(strTextToReplace, "[url=$1]$2[/url]");
             r = new Regex(@"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", RegexOptions.Singleline);
             strTextToReplace = r.Replace(strTextToReplace, "[IMG]$1[/IMG]");
             r = new Regex(@"\<div class=""postImg-wrap""(.*?);"">(.*?)<img src=""(.*?)""(.*?)/></div>", RegexOptions.Singleline);
@@ -149,9 +145,7 @@ namespace ObsaVik.Trackers
                 strToplace = strToplace.Replace("[/IMG]", "");
                 ret.Add(strToplace);
             }
-            // Greedy without Singleline, so matching stops at each line end; two images on one
-            // line would come back as a single joined entry.
-            mc = Regex.Matches(text, @"\[IMG](.*)\[/IMG]");
+            mc = Regex.Matches(text, @"\[IMG](.*?)\[/IMG]");
             for (int i = 0; i <= mc.Count - 1; i++)
             {
                 string strToplace = mc[i].Value.ToString().Replace("[IMG]", "");

@@ -77,9 +77,7 @@ namespace ObsaVik.Trackers
 
             str = Regex.Replace(str, "\\<span class=\"post-br\">(.*?)</span>",
                                     "\n\r", RegexOptions.Singleline);
-            // This body capture is greedy, so it runs to the last "</span>" in the text and may
-            // take in later spans.
-            str = Regex.Replace(str, "\\<span style=\"font-family: (.*?);\">(.*)</span>",
+            str = Regex.Replace(str, "\\<span style=\"font-family: (.*?);\">(.*?)</span>",
                                     "[font=\"$1\"]$2[/font]", RegexOptions.Singleline);
             str = Regex.Replace(str, "\\<span style=\"font-size: (.*?)px; line-height: normal\">(.*?)</span>",
                                     "[size=$1]$2[/size]", RegexOptions.Singleline);

@@ -87,7 +87,7 @@ namespace ObsaVik.Trackers {
             // The span of the earlier font-size rule also fits this line-height form, so that rule
             // will normally have replaced it before this one runs.
             reg = new Regex("\\<span style=\"font-size: (.*?)[p-x][p-x] line-height: normal;\">(.*?)</span>", RegexOptions.Singleline);
-            strTextToReplace = reg.Replace(strTextToReplace, "[align=$1]$2[/align]");
+            strTextToReplace = reg.Replace(strTextToReplace, "[size=$1]$2[/size]");
 
             reg = new Regex("\\<span class=\"post-hr\">-(.*?)</span>", RegexOptions.Singleline);
             strTextToReplace = reg.Replace(strTextToReplace, "[hr]$1");
@@ -143,9 +143,8 @@ namespace ObsaVik.Trackers {
 
             // превьюшки для картинок
             reg = new Regex("\\<img src=\"(.*?)\"(.*?)>", RegexOptions.Singleline);
-            // A newline follows each tag because the plain-IMG match below is greedy with no
-            // Singleline option; without the line breaks, one match would span from the first tag
-            // to the last on a line.
+            // A newline follows each tag; the plain-IMG match below ends at the first [/IMG], so
+            // tags on one line still come back apart.
             text = reg.Replace(text, "[IMG]$1[/IMG]\n");
 
             // сначала вытаскиваем картинки с выравниванием
@@ -158,7 +157,7 @@ namespace ObsaVik.Trackers {
                 s = s.Replace("[/IMG]", "");
                 strImages.Add(s);
             }
-            matches = Regex.Matches(text, "\\[IMG](.*)\\[/IMG]");
+            matches = Regex.Matches(text, "\\[IMG](.*?)\\[/IMG]");
             for(int i = 0; i <= matches.Count - 1; i++) {
                 string s = matches[i].Value.Replace("[IMG]", "");
                 s = s.Replace("[/IMG]", "");

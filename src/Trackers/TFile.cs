@@ -61,10 +61,8 @@ namespace ObsaVik.Trackers
             strTextToReplace = rgx.Replace(strTextToReplace, "[i]$1[/i]");
 
             //Заменим все переходы на строку
-            rgx = new Regex("\\<//br>", RegexOptions.Singleline);
-            // The pattern matches the literal text "<//br>", and the replacement is the literal
-            // text "/r/n", not a line break.
-            strTextToReplace = rgx.Replace(strTextToReplace, "/r/n");
+            rgx = new Regex("\\<br />", RegexOptions.Singleline);
+            strTextToReplace = rgx.Replace(strTextToReplace, "\r\n");
 
             //цветной текст
             rgx = new Regex("\\<span style=\"color: (.*?)\">(.*?)</span>", RegexOptions.Singleline);
@@ -81,7 +79,7 @@ namespace ObsaVik.Trackers
             strTextToReplace = rgx.Replace(strTextToReplace, "[spoiler=\"$1\"]$2[/spoiler]");
 
             //заменяем <img src="" class="postImgAligned"/> на [IMG=right][/IMG]
-            rgx = new Regex("\\<img src=\"(.*?)\" class=\"postImgAligned\"/>", RegexOptions.Singleline);
+            rgx = new Regex("\\<img src=\"([^\"]*)\" class=\"postImgAligned\"/>", RegexOptions.Singleline);
             // Aligned images must be replaced before the plain pattern, since "(.*?)" in that
             // pattern could stretch over the class attribute.
             strTextToReplace = rgx.Replace(strTextToReplace, "[IMG=right]$1[/IMG]");
@@ -148,7 +146,7 @@ namespace ObsaVik.Trackers
             src_html = StripHtml(src_html);
 
             //replace right align img
-            Regex rgx = new Regex("\\<img src=\"(.*?)\" class=\"postImgAligned\"/>", RegexOptions.Singleline);
+            Regex rgx = new Regex("\\<img src=\"([^\"]*)\" class=\"postImgAligned\"/>", RegexOptions.Singleline);
             src_html = rgx.Replace(src_html, "[IMG=right]$1[/IMG]");
 
             //convert to bb

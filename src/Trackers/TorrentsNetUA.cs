@@ -74,7 +74,7 @@ namespace ObsaVik.Trackers
 
             str = Regex.Replace(str, "\\<span class=\"post-br\">(.*?)</span>",
                                     "\n\r", RegexOptions.Singleline);
-            str = Regex.Replace(str, "\\<span style=\"font-family: (.*?)\">(.*)</span>",
+            str = Regex.Replace(str, "\\<span style=\"font-family: (.*?);\">(.*?)</span>",
                                     "[font=\"$1\"]$2[/font]", RegexOptions.Singleline);
             // "[p-x][p-x]" matches two letters between p and x, such as "px"; the size is the text
             // before them, e.g. "font-size: 14px;" gives [size=14].
@@ -142,11 +142,24 @@ namespace ObsaVik.Trackers
             }
             src_html = StripHtml(src_html);
 
+            src_html = Regex.Replace(src_html, "\\<var class=\"postImg postImgAligned img-right(.*?)\" title=\"(.*?)\">(.*?)</var>",
+                                    "[IMG=right]$2[/IMG]", RegexOptions.Singleline);
+
             Regex rgx = new Regex("\\<img src=\"(.*?)\" (.*?) />", RegexOptions.Singleline);
             src_html = rgx.Replace(src_html, "[IMG]$1[/IMG]");
 
-            // This result is overwritten at once, so only plain [IMG] links are returned.
+            src_html = Regex.Replace(src_html, "\\<var class=\"postImg.*? title=\"(.*?)\">&#10;</var>",
+                                    "[IMG]$1[/IMG]", RegexOptions.Singleline);
+
+            // Right-aligned links come first in the list, then plain ones.
             MatchCollection collection = Regex.Matches(src_html, "\\[IMG=right](.*?)\\[/IMG]");
+
+            for (int i = 0; i <= collection.Count - 1; i++)
+            {
+                string img_url = collection[i].Value.Replace("[IMG=right]", "");
+                img_url = img_url.Replace("[/IMG]", "");
+                strList.Add(img_url);
+            }
 
             collection = Regex.Matches(src_html, "\\[IMG](.*?)\\[/IMG]");
 

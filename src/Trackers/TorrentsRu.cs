@@ -64,7 +64,7 @@ namespace ObsaVik.Trackers
             str = Regex.Replace(str, @"\<span class=""post-br"">(.*?)</span>", "\n\r", RegexOptions.Singleline);
             // This pattern is greedy, so one match can stretch from the first font span to the
             // last closing span in the post.
-            str = Regex.Replace(str, @"\<span style=""font-family: (.*?);"">(.*)</span>", @"[font=""$1""]$2[/font]", RegexOptions.Singleline);
+            str = Regex.Replace(str, @"\<span style=""font-family: (.*?);"">(.*?)</span>", @"[font=""$1""]$2[/font]", RegexOptions.Singleline);
             // The two-character class after the number swallows a unit such as "px" or "pt",
             // leaving only the number; "14px" gives [size=14].
             str = Regex.Replace(str, @"\<span style=""font-size: (.*?)[p-x][p-x](.*?)"">(.*?)</span>", @"[size=$1]$3[/size]", RegexOptions.Singleline);
@@ -77,9 +77,8 @@ namespace ObsaVik.Trackers
             str = Regex.Replace(str, @"\<span class=""post-hr"">-(.*?)</span>", @"[hr]$1", RegexOptions.Singleline);
             str = Regex.Replace(str, @"\<div class=""sp-wrap"">(.*?)</div>", @"$1", RegexOptions.Singleline);
             str = Regex.Replace(str, @"\<var class=""postImg.*? title=""(.*?)"">&#10;</var>", @"[IMG]$1[/IMG]", RegexOptions.Singleline);
-            // Greedy and single-line, so this removes from the first "var begun_" to the last
-            // semicolon in the text.
-            str = Regex.Replace(str, @"var begun_.*;", string.Empty, RegexOptions.Singleline);
+            // Removes each "var begun_" statement of the ad script up to its own semicolon.
+            str = Regex.Replace(str, @"var begun_.*?;", string.Empty, RegexOptions.Singleline);
             str = Regex.Replace(str, @"<fieldset class=""attach"">.*?</fieldset>", string.Empty, RegexOptions.Singleline);
             // Catch-all: every tag still left, including unconverted divs, is deleted here,
             // keeping only its inner text.

@@ -6,6 +6,7 @@
 <div class="postImg-wrap" style="float: right;"><img src="http://rustorka.com/pic/rustorka-poster.png" alt="pic" /></div>
 <span style="color: red;">Жанр:</span> комедия
 <span style="font-style: italic;">Описание:</span> небольшая страница для проверки.
+<var class="postImg" title="http://rustorka.com/pic/rustorka-var1.png">&#10;</var> <var class="postImg" title="http://rustorka.com/pic/rustorka-var2.png">&#10;</var>
 <hr />
 <div class="spoiler-head folded clickable">Скриншоты</div><img src="http://rustorka.com/pic/rustorka-shot2.png" alt="pic" /><!--/spoiler-body-->
 </div>
