@@ -121,9 +121,10 @@ namespace ObsaVik
 
                     // Up to three upload attempts per image. A response counts as failed when it
                     // contains "Ошибка". After the third failure the image is counted in
-                    // Settings.imagesErrors and the loop ends.
+                    // Settings.imagesErrors and its link is left as it is.
                     do
                     {
+                        ms.Position = 0;
                         tmp = UploadImage.UploadFileEx(ms, Path.GetFileName(image), "image/jpeg");
                         if (!tmp.Contains("Ошибка"))
                             break;
@@ -136,6 +137,10 @@ namespace ObsaVik
                         }
                     }
                     while (trying);
+                    if (!trying)
+                    {
+                        continue;
+                    }
                     // The response is cut down to the new link. Every `value="` and every
                     // backslash is removed, then the last character is dropped. For example,
                     // `value="a\/b"` becomes `a/b`.
@@ -225,16 +230,21 @@ namespace ObsaVik
         }
 
         /// <summary>
-        /// Runs on the worker thread. Downloads the page to Settings.TempFile, fills txtResult,
-        /// then handles the images according to the options chosen in btnGrab_Click. Any exception
-        /// is shown and ends the run early.
+        /// Runs on the worker thread. Downloads the page to Settings.TempFile unless a local file was
+        /// picked with Shift+click, fills txtResult, then handles the images according to the
+        /// options chosen in btnGrab_Click. Any exception is shown and ends the run early.
         /// </summary>
         private object Operation(BackgroundWorker bw)
         {
             try
             {
+                Settings.imagesErrors = 0;
                 m_webClient = new WebClient();
-                m_webClient.DownloadFile(new Uri(txtUrl.Text), Settings.TempFile);
+                // A local file picked with Shift+click is parsed as it is.
+                if (Settings.TempFile == m_tempFolder + "tmp.html")
+                {
+                    m_webClient.DownloadFile(new Uri(txtUrl.Text), Settings.TempFile);
+                }
                 Parse();
                 if (!Settings.DoNothing)
                 {
@@ -274,7 +284,7 @@ namespace ObsaVik
         {
             // Shift+click picks a local file as Settings.TempFile and starts without asking for
             // options. The DoNothing and Upload values from the previous run stay in effect.
-            if ((ModifierKeys & Keys.Shift) != 0)
+            if ((ModifierKeys & Keys.Shift) != 0 && !m_worker.IsBusy)
             {
                 OpenFileDialog dialog = new OpenFileDialog();
                 if (dialog.ShowDialog() == DialogResult.OK)
@@ -291,6 +301,7 @@ namespace ObsaVik
             {
                 if (m_worker.IsBusy == false)
                 {
+                    Settings.TempFile = m_tempFolder + "tmp.html";
                     switch (Program.ShowOptions("Нажмите \"Да\" для загрузки изображений на Медиазону\n\"Нет\" - для сохранения изображения на локальном диске\n\"Отмена\" - ничего не делать (Просто получить код)"))
                     {
                         case DialogResult.Yes:

@@ -84,9 +84,11 @@ namespace ObsaVik
                 {
                     requestStream.Write(buffer, 0, bytesRead);
                 }
+                fileStream.Close();
 
                 // Writes trailing boundary to requestStream
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                requestStream.Close();
 
                 // Gets target response
 
@@ -101,6 +103,7 @@ namespace ObsaVik
                 // Reads result
 
                 string Result = stRead.ReadToEnd();
+                responce.Close();
 
                 // The reply is decoded as windows-1251 before matching.
                 MatchCollection result = Regex.Matches(Result, "value=\"(.*?)\"", RegexOptions.Singleline);
@@ -188,6 +191,7 @@ namespace ObsaVik
 
                 // Writes trailing boundary to requestStream
                 requestStream.Write(boundaryBytes, 0, boundaryBytes.Length);
+                requestStream.Close();
 
                 // Gets target response
 
@@ -202,6 +206,7 @@ namespace ObsaVik
                 // Reads result
 
                 string Result = stRead.ReadToEnd();
+                responce.Close();
 
                 MatchCollection result = Regex.Matches(Result, "value=\"(.*?)\"", RegexOptions.Singleline);
 

@@ -39,7 +39,6 @@ namespace ObsaVik.Tests
             using (var form = new FormMain())
             {
                 FormParts.Get<TextBox>(form, "txtUrl").Text = url;
-                Settings.TempFile = folder + ".html";
                 Settings.DoNothing = false;
                 Settings.Upload = upload;
                 Settings.SavePath = folder;
@@ -60,7 +59,7 @@ namespace ObsaVik.Tests
             string result = Run("http://rutor.org/torrent/303", false, folder);
 
             Assert.Contains("[IMG]http://rutor.org/pic/rutor-poster.png[/IMG]", result);
-            Assert.Equal(new[] { "rutor-poster.png", "rutor-shot.png" },
+            Assert.Equal(new[] { "rutor-empty.png", "rutor-poster.png", "rutor-shot.png" },
                 Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(name => name));
             Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "i.radikal.ru/1012/ab/rutor-shot.png")),
                 File.ReadAllBytes(Path.Combine(folder, "rutor-shot.png")));
@@ -72,10 +71,30 @@ namespace ObsaVik.Tests
             string result = Run("http://rutor.org/torrent/303", true, NewFolder());
 
             var links = System.Text.RegularExpressions.Regex.Matches(result, @"\[IMG\](.*?)\[/IMG\]");
-            Assert.Equal(2, links.Count);
+            Assert.Equal(3, links.Count);
             Assert.StartsWith("http://tracker.example/uploads/", links[0].Groups[1].Value);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "rutor.org/pic/rutor-poster.png")), Web.Get(links[0].Groups[1].Value));
             Assert.Equal(File.ReadAllBytes(Path.Combine(Web.Www, "i.radikal.ru/1012/ab/rutor-shot.png")), Web.Get(links[1].Groups[1].Value));
+            // The stand-in refuses the empty image each time, so its link stays.
+            Assert.Equal("http://rutor.org/pic/rutor-empty.png", links[2].Groups[1].Value);
+        }
+
+        [Fact]
+        public void ShiftPickedLocalFileIsParsedAndLeftAsItIs()
+        {
+            Web.Start();
+            string page = Path.Combine(NewFolder(), "303.html");
+            File.WriteAllText(page, File.ReadAllText(Path.Combine(Web.Www, "rutor.org/torrent/303")).Replace("Пример релиза", "Локальная копия"));
+            byte[] before = File.ReadAllBytes(page);
+            using (var form = new FormMain())
+            {
+                FormParts.Get<TextBox>(form, "txtUrl").Text = "http://rutor.org/torrent/303";
+                Settings.TempFile = page;
+                Settings.DoNothing = true;
+                FormParts.Call(form, "Operation", new BackgroundWorker());
+                Assert.Contains("[b]Локальная копия (2012)[/b]", FormParts.Get<TextBox>(form, "txtResult").Text);
+            }
+            Assert.Equal(before, File.ReadAllBytes(page));
         }
     }
 }

@@ -22,6 +22,17 @@ namespace ObsaVik.Tests
         }
 
         [Fact]
+        public void UploadOfAFileLeavesTheFileFree()
+        {
+            string file = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".png");
+            File.Copy(Path.Combine(Web.Www, "tfile.ru/pic/tf-shot1.png"), file);
+
+            Assert.StartsWith("value=\"http://tracker.example/uploads/", UploadImage.UploadFileEx(file, "image/png"));
+            // Throws while the upload still holds the file open.
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+
+        [Fact]
         public void UploadReplyWithoutAValueComesBackWhole()
         {
             string reply = UploadImage.UploadFileEx(new MemoryStream(), "empty.png", "image/png");
