@@ -62,8 +62,7 @@ namespace ObsaVik.Trackers
             str = Regex.Replace(str, @"\<a href=""(.*?)"" class=""postLink"">(.*?)</a>", @"[url]$2[/url]", RegexOptions.Singleline);
             // Emits "\n\r" in that order, not the usual "\r\n".
             str = Regex.Replace(str, @"\<span class=""post-br"">(.*?)</span>", "\n\r", RegexOptions.Singleline);
-            // This pattern is greedy, so one match can stretch from the first font span to the
-            // last closing span in the post.
+            // The body ends at the first closing span, so a font span wraps only its own text.
             str = Regex.Replace(str, @"\<span style=""font-family: (.*?);"">(.*?)</span>", @"[font=""$1""]$2[/font]", RegexOptions.Singleline);
             // The two-character class after the number swallows a unit such as "px" or "pt",
             // leaving only the number; "14px" gives [size=14].
