@@ -131,12 +131,12 @@ namespace ObsaVik.Trackers
                 text = sr.ReadToEnd();
             }
             text = StripHtml(text);
-            Regex r4 = new Regex(@"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", RegexOptions.Singleline);
-            text = r4.Replace(text, "[IMG]$1[/IMG]");
-            r4 = new Regex(@"\<div class=""postImg-wrap""(.*?);"">(.*?)<img src=""(.*?)""(.*?)/></div>", RegexOptions.Singleline);
-            text = r4.Replace(text, "[IMG=right]$3[/IMG]");
-            r4 = new Regex(@"\<img src=""(.*?)""(.*?)>", RegexOptions.Singleline);
-            text = r4.Replace(text, "[IMG]$1[/IMG]\n");
+            Regex r = new Regex(@"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG]$1[/IMG]");
+            r = new Regex(@"\<div class=""postImg-wrap""(.*?);"">(.*?)<img src=""(.*?)""(.*?)/></div>", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG=right]$3[/IMG]");
+            r = new Regex(@"\<img src=""(.*?)""(.*?)>", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG]$1[/IMG]\n");
             MatchCollection mc = Regex.Matches(text, @"\[IMG=right](.*?)\[/IMG]", RegexOptions.Singleline);
             var ret = new List<string>();
             for (int i = 0; i <= mc.Count - 1; i++)

@@ -81,8 +81,8 @@ namespace ObsaVik.Trackers
                 text = sr.ReadToEnd();
             }
             text = StripHtml(text);
-            Regex r4 = new Regex("\\<img src=\"(.*?)\" />", RegexOptions.Singleline);
-            text = r4.Replace(text, "[IMG]$1[/IMG]");
+            Regex r = new Regex("\\<img src=\"(.*?)\" />", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG]$1[/IMG]");
             var ret = new List<string>();
             MatchCollection mc = Regex.Matches(text, @"\[IMG](.*?)\[/IMG]");
             for (int i = 0; i <= mc.Count - 1; i++)

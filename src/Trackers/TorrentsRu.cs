@@ -111,13 +111,13 @@ namespace ObsaVik.Trackers
                 text = sr.ReadToEnd();
             }
             text = StripHtml(text);
-            Regex r1 = new Regex(@"\<var class=""postImg postImgAligned img-right(.*?)"" title=""(.*?)"">(.*?)</var>", RegexOptions.Singleline);
-            text = r1.Replace(text, "[IMG=right]$2[/IMG]");
+            Regex r = new Regex(@"\<var class=""postImg postImgAligned img-right(.*?)"" title=""(.*?)"">(.*?)</var>", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG=right]$2[/IMG]");
             text = Regex.Replace(text, @"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", @"[IMG]$1[/IMG]", RegexOptions.Singleline);
             // Repeats the previous replacement; by now that pattern has no matches left, so this
             // pass changes nothing.
-            r1 = new Regex(@"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", RegexOptions.Singleline);
-            text = r1.Replace(text, "[IMG]$1[/IMG]");
+            r = new Regex(@"\<var class=""postImg"" title=""(.*?)"">&#10;</var>", RegexOptions.Singleline);
+            text = r.Replace(text, "[IMG]$1[/IMG]");
             var mc = Regex.Matches(text, @"\[IMG=right](.*?)\[/IMG]");
             for (var i = 0; i <= mc.Count - 1; i++)
             {
