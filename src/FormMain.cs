@@ -111,7 +111,7 @@ namespace ObsaVik
                     MemoryStream ms = new MemoryStream(m_webClient.DownloadData(image));
                     // Images of 60 KB or more are skipped and left as they are in the markup:
                     // 61440 bytes / 1024 = 60 is skipped, 61439 bytes gives 59 and is uploaded.
-                    if (((ms.Length / 1024)) >= 60)
+                    if (ms.Length / 1024 >= 60)
                     {
                         continue;
                     }

@@ -75,7 +75,7 @@ namespace ObsaVik
                 requestStream.Write(postHeaderBytes, 0, postHeaderBytes.Length);
 
                 // Read file content and write to requestStream
-                byte[] buffer = new Byte[(int)Math.Min(4096, (int)fileStream.Length)];
+                byte[] buffer = new Byte[Math.Min(4096, (int)fileStream.Length)];
                 // A zero-length file gives a zero-size buffer, so the read loop ends at once and
                 // only header and trailer are sent.
                 int bytesRead = 0;
@@ -181,7 +181,7 @@ namespace ObsaVik
                 requestStream.Write(postHeaderBytes, 0, postHeaderBytes.Length);
 
                 // Read file content and write to requestStream
-                byte[] buffer = new Byte[(int)Math.Min(4096, (int)mem.Length)];
+                byte[] buffer = new Byte[Math.Min(4096, (int)mem.Length)];
                 int bytesRead = 0;
 
                 while ((bytesRead = mem.Read(buffer, 0, buffer.Length)) != 0)

@@ -9,8 +9,7 @@ namespace ObsaVik.ImgHosts
     {
         public static string GetFullImage(string url)
         {
-            string str = Regex.Replace(url, "http://radikal.ru/F/(.*?).html", "$1", RegexOptions.Singleline);
-            return "http://" + str;
+            return "http://" + Regex.Replace(url, "http://radikal.ru/F/(.*?).html", "$1", RegexOptions.Singleline);
         }
     }
 }

@@ -21,7 +21,7 @@ namespace ObsaVik.Properties
 		{
 			get
 			{
-				if (object.ReferenceEquals(resourceMan, (object)null))
+				if (object.ReferenceEquals(resourceMan, null))
 				{
 					ResourceManager resourceManager = new ResourceManager("ObsaVik.Properties.Resources", typeof(Resources).Assembly);
 					resourceMan = resourceManager;

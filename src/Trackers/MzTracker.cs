@@ -141,14 +141,14 @@ namespace ObsaVik.Trackers
             var ret = new List<string>();
             for (int i = 0; i <= mc.Count - 1; i++)
             {
-                string strToplace = mc[i].Value.ToString().Replace("[IMG=right]", "");
+                string strToplace = mc[i].Value.Replace("[IMG=right]", "");
                 strToplace = strToplace.Replace("[/IMG]", "");
                 ret.Add(strToplace);
             }
             mc = Regex.Matches(text, @"\[IMG](.*?)\[/IMG]");
             for (int i = 0; i <= mc.Count - 1; i++)
             {
-                string strToplace = mc[i].Value.ToString().Replace("[IMG]", "");
+                string strToplace = mc[i].Value.Replace("[IMG]", "");
                 strToplace = strToplace.Replace("[/IMG]", "");
                 ret.Add(strToplace);
             }

@@ -87,7 +87,7 @@ namespace ObsaVik.Trackers
             MatchCollection mc = Regex.Matches(text, @"\[IMG](.*?)\[/IMG]");
             for (int i = 0; i <= mc.Count - 1; i++)
             {
-                string strToplace = mc[i].Value.ToString().Replace("[IMG]", "");
+                string strToplace = mc[i].Value.Replace("[IMG]", "");
                 strToplace = strToplace.Replace("[/IMG]", "");
                 ret.Add(strToplace);
             }
